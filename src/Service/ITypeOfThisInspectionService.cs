@@ -48,8 +48,10 @@ public partial class TypeOfThisInspectionService
     [ApiDescriptionSettings(Name = "list"), HttpPost]
     public virtual async Task<IEnumerable<TypeOfThisInspectionItemResponse>> GetListAsync(ListTypeOfThisInspectionRequest request, CancellationToken cancellationToken = default)
     {
-        // The request's filter values are not applied here, so every row in the table is returned.
-        return await _repository.AsQueryable().Select<TypeOfThisInspectionItemResponse>().ToListAsync(cancellationToken);
+        return await _repository.AsQueryable()
+            .WhereIF(request.ProjectReportInspectionId > 0, t => t.ProjectReportInspectionId == request.ProjectReportInspectionId)
+            .WhereIF(request.ProjectReportInspectionIds != null, t => request.ProjectReportInspectionIds!.Contains(t.ProjectReportInspectionId))
+            .Select<TypeOfThisInspectionItemResponse>().ToListAsync(cancellationToken);
     }
 }
 /// <summary>

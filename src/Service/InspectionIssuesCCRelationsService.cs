@@ -174,7 +174,7 @@ public class InspectionIssuesCCRelationsService(IServiceProvider provider, ISqlS
         }
         // Only a successful sync whose request names a result event is published; a failed sync,
         // or one without ResultEventId, returns false even when the row was changed.
-        if (syncResult is not null && syncResult.SyncStatus == SyncStatus.成功 && !string.IsNullOrWhiteSpace(request.ResultEventId))
+        if (syncResult is not null && syncResult.SyncStatus == SyncStatus.Success && !string.IsNullOrWhiteSpace(request.ResultEventId))
         {
             await CAP.MessageCenter.PublishSyncResultAsync(request.ResultEventId, syncResult, cancellationToken);
             return true;

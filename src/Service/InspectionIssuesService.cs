@@ -227,7 +227,7 @@ public class InspectionIssuesService : BaseService, IInspectionIssuesService
         };
         result = await _rrecordService.AddAsync(setRR, cancellationToken);
         if (!result) return result;
-        await _capPublisher.PublishAsync("RenneVik.SuCo.InspectionIssues:SendMsgByToBeConfirmed", _model.Id, null, cancellationToken)
+        await _capPublisher.PublishAsync("RenneVik.SuCo.InspectionIssues:SendMsgByToBeConfirmed", _model.Id, callbackName: null, cancellationToken)
         .ConfigureAwait(false);
         return result;
     }
@@ -339,7 +339,7 @@ public class InspectionIssuesService : BaseService, IInspectionIssuesService
         {
             return result;
         }
-        await _capPublisher.PublishAsync("RenneVik.SuCo.InspectionIssues:SendMsgByPass", _model.Id, null, cancellationToken)
+        await _capPublisher.PublishAsync("RenneVik.SuCo.InspectionIssues:SendMsgByPass", _model.Id, callbackName: null, cancellationToken)
         .ConfigureAwait(false);
         return true;
     }
@@ -516,7 +516,7 @@ public class InspectionIssuesService : BaseService, IInspectionIssuesService
                         s.ProjectId,
                         s.RectificationId,
                         s.RectificationName,
-                        s.RectificationApplyTime,
+                        s.RectificationEndTime,
                         s.State,
                         s.CreateBy,
                         s.CreateUserName,
@@ -534,7 +534,7 @@ public class InspectionIssuesService : BaseService, IInspectionIssuesService
                 {
                     {"Name",s.State == (int)InspectionIssuesState.Accepted?s.CreateUserName:s.RectificationName},
                     {"State",((InspectionIssuesState)s.State).GetDescription()},
-                    {"OverdueType",s.RectificationApplyTime.Date<=_dt.Date ? "已逾期" : "即将逾期"},
+                    {"OverdueType",s.RectificationEndTime.Date<=_dt.Date ? "已逾期" : "即将逾期"},
                     {"Description",s.Description}
                 },
                 Query = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase)

@@ -1,7 +1,6 @@
 using Furion;
 using Furion.DynamicApiController;
 using Furion.FriendlyException;
-using VelraTro.SuCo.Service;
 using Mapster;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.Extensions.DependencyInjection;
@@ -17,7 +16,7 @@ using RenneVik.Authentification.Client;
 using RenneVik.CAP;
 using RenneVik.DataAccess.SqlSugar;
 using RenneVik.Enums;
-using RenneVik.Extension;
+using RenneVik.Extensions;
 using RenneVik.Request;
 using RenneVik.SuCo.DataEntity;
 using RenneVik.SuCo.Request;
@@ -307,7 +306,7 @@ public class ProjectReportInspectionService : BaseService, IProjectReportInspect
     [DisplayName("上传检查单附件"), ApiDescriptionSettings(Name = "ChecklistAttachment"), HttpPost]
     public async virtual Task<bool> ChecklistAttachmentAsync(SetChecklistAttachmentRequest request, CancellationToken cancellationToken = default)
     {
-        if (!request.HasVal() || !request.Id.HasVal() || !request.ChecklistAttachmentpath.HasVal())
+        if (!request.HasVal() || !request.Id.HasVal() || !request.ChecklistAttachment.HasVal())
         {
             throw Oops.Oh(ErrorCode.D9999);
         }
@@ -346,7 +345,7 @@ public class ProjectReportInspectionService : BaseService, IProjectReportInspect
 
         //更新工程报检检查单
         return await _repository.AsUpdateable(inspectionRecord)
-            .UpdateColumns(t => new { t.CheckingConsultantId, t.ChecklistAttachment, t.QuantityAttachment, t.Status })
+            .UpdateColumns(t => new { t.CheckingConsultantId, t.CheckingConsultantName, t.ChecklistAttachment, t.QuantityAttachment, t.Status })
             .IgnoreColumns(ignoreAllNullColumns: true, isOffIdempotent: false, useLine: false)
             .Where(t => t.Id == request.Id)
             .ExecuteCommandAsync(cancellationToken) > 0;

@@ -179,7 +179,7 @@ public partial class TypeOfThisInspectionService : BaseService, ITypeOfThisInspe
             var model = request.FirstOrDefault(t => t.Id == item.Id);
             item.IsCheck = true;
             item.CheckInImage = model?.CheckInImage;
-            item.PhotoTime = model?.PhotoTime;
+            item.PhotoTime = model?.PhotoTime ?? item.PhotoTime;
             item.PhotoLocation = model?.PhotoLocation;
         });
         var flag = await _repository.AsUpdateable(inspectionTypes).UpdateColumns(t => new { t.IsCheck, t.CheckInImage, t.PhotoLocation, t.PhotoTime }).IgnoreColumns(true).ExecuteCommandAsync(cancellationToken) > 0;
