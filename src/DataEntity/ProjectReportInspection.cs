@@ -283,6 +283,30 @@ public class ProjectReportInspection : IDataEntity, IBaseId, IProjectId, IOwnerI
 	[SugarColumn(ColumnDescription = "审核意见", DefaultValue = "0")]
 	public virtual string ReviewComments { get; set; }
 
+	/// <summary>  
+	/// 审核状态 
+	/// </summary>  
+	[Display(Name = "审核状态")]
+	[DisplayName("审核状态")]
+	[SugarColumn(ColumnDescription = "审核状态", DefaultValue = "0")]
+	public virtual int ReviewStatus { get; set; }
+
+	/// <summary>  
+	/// 回复状态 
+	/// </summary>  
+	[Display(Name = "回复状态")]
+	[DisplayName("回复状态")]
+	[SugarColumn(ColumnDescription = "回复状态", DefaultValue = "0")]
+	public virtual int ReplyStatus { get; set; }
+
+	/// <summary>  
+	/// 最新回复时间 
+	/// </summary>  
+	[Display(Name = "最新回复时间")]
+	[DisplayName("最新回复时间")]
+	[SugarColumn(ColumnDescription = "最新回复时间", DefaultValue = "1753-01-01 00:00:00")]
+	public virtual DateTime TopReplyTime { get; set; }
+
 
 
 	#region 创建信息

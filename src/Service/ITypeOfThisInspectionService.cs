@@ -18,6 +18,69 @@ namespace RenneVik.SuCo.Service;
 /// </summary>
 public partial interface ITypeOfThisInspectionService : IService
 {
+    /// <summary>
+    /// 获取本次检查类型列表
+    /// </summary>
+    /// <param name="request">查询参数</param>
+    /// <param name="cancellationToken">取消标记</param>
+    /// <returns></returns>
+    Task<IEnumerable<TypeOfThisInspectionItemResponse>> GetListAsync(ListTypeOfThisInspectionRequest request, CancellationToken cancellationToken = default);
+
+    /// <summary>
+    /// 根据工程报检Id获取关联的数据信息
+    /// </summary>
+    /// <param name="iid">工程报检Id</param>
+    /// <param name="cancellationToken">取消标记</param>
+    /// <returns></returns>
+    Task<IEnumerable<TypeOfThisInspectionItemResponse>> GetListByHostIdAsync(long iid, CancellationToken cancellationToken = default);
+
+    /// <summary>
+    /// 设置未通过状态的数据是否复核字段为未复核
+    /// </summary>
+    /// <param name="Id">工程报检Id</param>
+    /// <param name="cancellationToken">取消标记</param>
+    /// <returns></returns>
+    Task<bool> SetRejectedRecordsReviewStatusAsync(long Id, CancellationToken cancellationToken = default);
+
+    /// <summary>
+    /// 根据工程报检Id删除本次检查类型
+    /// </summary>
+    /// <param name="Id">工程报检Id</param>
+    /// <param name="cancellationToken">取消标记</param>
+    /// <returns></returns>
+    Task<bool> DeleteByProjectReportInspectionIdAsync(long Id, CancellationToken cancellationToken = default);
+
+    /// <summary>
+    /// 设置本次检查类型
+    /// </summary>
+    /// <param name="request">请求数据模型</param>
+    /// <param name="cancellationToken">取消标记</param>
+    /// <returns></returns>
+    Task<bool> SetAsync(SetTypeOfThisInspectionRequest request, CancellationToken cancellationToken = default);
+
+    /// <summary>
+    /// 设置本次检查类型启/禁用状态
+    /// </summary>
+    /// <param name="request">请求数据模型</param>
+    /// <param name="cancellationToken">取消标记</param>
+    /// <returns></returns>
+    Task<bool> SetStatusAsync(SetProjectReportInspectionStatusRequest request, CancellationToken cancellationToken = default);
+
+    /// <summary>
+    /// 同步本次检查类型
+    /// </summary>
+    /// <param name="request">请求数据模型</param>
+    /// <param name="cancellationToken">取消标记</param>
+    /// <returns></returns>
+    Task<bool> SyncAsync(SyncRequest<SetTypeOfThisInspectionRequest> request, CancellationToken cancellationToken = default);
+
+    /// <summary>
+    /// 删除本次检查类型
+    /// </summary>
+    /// <param name="request">请求数据模型</param>
+    /// <param name="cancellationToken">取消标记</param>
+    /// <returns></returns>
+    Task<bool> DeleteAsync(KeyTypeOfThisInspectionRequest request, CancellationToken cancellationToken = default);
 }
 
 /// <summary>

@@ -65,9 +65,9 @@ public class SugarQueryable<T>(DbContext db, IQueryable<T> query, Action<List<T>
         Action<List<TResult>> numbering = null;
         // SqlFunc.RowNumber(x)：按 x 排序，读出后依次编号 1..n
         if (expression.Body is MemberInitExpression init
-            && init.Bindings.OfType<MemberAssignment>().FirstOrDefault(b => b.Expression is MethodCallExpression m && m.Method.DeclaringType == typeof(SqlFunc)) is { } rowNumber)
+            && init.Bindings.OfType<MemberAssignment>().FirstOrDefault(b => StripConvert(b.Expression) is MethodCallExpression m && m.Method.DeclaringType == typeof(SqlFunc)) is { } rowNumber)
         {
-            var key = StripConvert(((MethodCallExpression)rowNumber.Expression).Arguments[0]);
+            var key = StripConvert(((MethodCallExpression)StripConvert(rowNumber.Expression)).Arguments[0]);
             source = (IQueryable<T>)typeof(Queryable).GetMethods().First(m => m.Name == nameof(Queryable.OrderBy) && m.GetParameters().Length == 2)
                 .MakeGenericMethod(typeof(T), key.Type).Invoke(null, [source, Expression.Lambda(key, expression.Parameters)])!;
             expression = Expression.Lambda<Func<T, TResult>>(Expression.MemberInit(init.NewExpression, init.Bindings.Where(b => b != rowNumber)), expression.Parameters);
@@ -83,13 +83,16 @@ public class SugarQueryable<T>(DbContext db, IQueryable<T> query, Action<List<T>
 
     public ISugarQueryable<T, T2> InnerJoin<T2>(Expression<Func<T, T2, bool>> joinExpression) where T2 : class
     {
-        var left = joinExpression.Parameters[0];
-        var right = joinExpression.Parameters[1];
-        var where = typeof(Queryable).GetMethods().First(m => m.Name == nameof(Queryable.Where) && m.GetParameters()[1].ParameterType.GetGenericArguments()[0].GetGenericArguments().Length == 2)
-            .MakeGenericMethod(typeof(T2));
-        var matches = Expression.Lambda<Func<T, IEnumerable<T2>>>(
-            Expression.Call(where, Expression.Constant(db.Set<T2>()), Expression.Quote(Expression.Lambda<Func<T2, bool>>(joinExpression.Body, right))), left);
-        return new SugarQueryable<T, T2>(db, query.SelectMany(matches, (l, r) => new JoinRow<T, T2> { Left = l, Right = r }));
+        // (a, b) => keyOfB == keyOfA：按两边的键做等值联接
+        var (left, right) = (joinExpression.Parameters[0], joinExpression.Parameters[1]);
+        var equal = (BinaryExpression)joinExpression.Body;
+        var uses = (Expression e) => new ParameterReplacer(new() { [left] = Expression.Default(left.Type) }).Visit(e) != e;
+        var (leftKey, rightKey) = uses(equal.Left) ? (equal.Left, equal.Right) : (equal.Right, equal.Left);
+        var row = (Expression<Func<T, T2, JoinRow<T, T2>>>)((l, r) => new JoinRow<T, T2> { Left = l, Right = r });
+        var join = Expression.Call(typeof(Queryable), nameof(Queryable.Join), [typeof(T), typeof(T2), leftKey.Type, typeof(JoinRow<T, T2>)],
+            query.Expression, db.Set<T2>().AsQueryable().Expression,
+            Expression.Quote(Expression.Lambda(leftKey, left)), Expression.Quote(Expression.Lambda(rightKey, right)), Expression.Quote(row));
+        return new SugarQueryable<T, T2>(db, query.Provider.CreateQuery<JoinRow<T, T2>>(join));
     }
 
     public ISugarQueryable<T> GroupBy(Expression<Func<T, object>> expression) => new SugarQueryable<T>(db, query, afterLoad) { _grouped = true };
@@ -157,8 +160,10 @@ public class SugarQueryable<T, T2>(DbContext db, IQueryable<JoinRow<T, T2>> quer
         return Expression.Lambda<Func<JoinRow<T, T2>, TResult>>(body, row);
     }
 
-    private class ParameterReplacer(Dictionary<ParameterExpression, Expression> map) : ExpressionVisitor
-    {
-        protected override Expression VisitParameter(ParameterExpression node) => map.TryGetValue(node, out var e) ? e : node;
-    }
+}
+
+/// <summary>把参数换成给定的表达式</summary>
+internal class ParameterReplacer(Dictionary<ParameterExpression, Expression> map) : ExpressionVisitor
+{
+    protected override Expression VisitParameter(ParameterExpression node) => map.TryGetValue(node, out var e) ? e : node;
 }
