@@ -14,7 +14,7 @@ namespace RenneVik.Service;
 public interface IService { }
 
 /// <summary>服务基类：动态 API、瞬时注册、当前用户与 Excel 导出</summary>
-public abstract class BaseService(IServiceProvider provider) : IService, IDynamicApiController, ITransient
+public abstract class BaseService(IServiceProvider provider) : IDynamicApiController, ITransient
 {
     /// <summary>当前用户</summary>
     protected IUserManager User { get; } = provider.GetRequiredService<IUserManager>();

@@ -35,6 +35,7 @@ public class SugarIndexAttribute(string indexName, string fieldName1, OrderByTyp
 {
     public string IndexName { get; } = indexName;
     public string[] Fields { get; } = [fieldName1, fieldName2];
+    public bool[] Descending { get; } = [sortType1 == OrderByType.Desc, sortType2 == OrderByType.Desc];
     public bool IsUnique { get; set; }
 }
 

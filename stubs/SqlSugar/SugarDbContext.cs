@@ -33,7 +33,7 @@ public class SugarDbContext(DbContextOptions<SugarDbContext> options) : DbContex
                 if (property.PropertyType == typeof(string)) entity.Property(property.Name).IsRequired(false);
             }
             foreach (var index in type.GetCustomAttributes<SugarIndexAttribute>())
-                entity.HasIndex(index.Fields).HasDatabaseName(index.IndexName.Replace("{table}", table)).IsUnique(index.IsUnique);
+                entity.HasIndex(index.Fields).HasDatabaseName(index.IndexName.Replace("{table}", table)).IsDescending(index.Descending).IsUnique(index.IsUnique);
         }
     }
 }
