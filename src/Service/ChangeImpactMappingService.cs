@@ -105,8 +105,8 @@ public class ChangeImpactMappingService : BaseService, IChangeImpactMappingServi
     [DisplayName("同步变更影响关联")]
     public virtual async Task<bool> SyncAsync(SyncRequest<SetChangeImpactMappingRequest> request, CancellationToken cancellationToken = default)
     {
-        // Starts as a failure so that a request with neither a delete flag nor data falls through
-        // unpublished and returns false.
+        // Starts as a failure so that a request with neither a delete flag nor data is answered
+        // as a failure and returns false.
         SyncResult result = SyncResult.Fail(request.TableName, request.Id, request.BusinessId);
         // A delete is only attempted when the caller supplies the stored record's key; IsDeleted
         // with BusinessId 0 is ignored and reports failure.
@@ -116,7 +116,7 @@ public class ChangeImpactMappingService : BaseService, IChangeImpactMappingServi
             // an already-removed record propagates an exception out of the sync.
             result = await DeleteAsync(new KeyChangeImpactMappingRequest { Id = request.BusinessId }, cancellationToken) ? SyncResult.Success(request.TableName, request.Id, request.BusinessId) : SyncResult.Fail(request.TableName, request.Id, request.BusinessId);
         }
-        else if (request.Data.HasVal())
+        else if (!request.IsDeleted && request.Data.HasVal())
         {
             // A known BusinessId overrides whatever Id the payload carries, so the sync targets
             // the row already linked to this source record.
@@ -141,14 +141,13 @@ public class ChangeImpactMappingService : BaseService, IChangeImpactMappingServi
                 result = success ? SyncResult.Success(request.TableName, request.Id, request.BusinessId) : SyncResult.Fail(request.TableName, request.Id, request.BusinessId);
             }
         }
-        // Only successful outcomes are published, and only when the sender gave an event to answer
-        // on; failures are silent and just return false.
-        if (result != null && result.SyncStatus == Enums.SyncStatus.Success && !string.IsNullOrWhiteSpace(request.ResultEventId))
+        // The outcome, success or failure, is published when the sender gave an event to answer on;
+        // only a success returns true.
+        if (result != null && !string.IsNullOrWhiteSpace(request.ResultEventId))
         {
             await MessageCenter.PublishSyncResultAsync(request.ResultEventId, result, cancellationToken);
-            return true;
         }
-        return false;
+        return result.SyncStatus == Enums.SyncStatus.Success;
     }
 
     /// <summary>

@@ -105,9 +105,9 @@ public class CheckAnnotationService : BaseService, ICheckAnnotationService
     [DisplayName("同步检查批注")]
     public virtual async Task<bool> SyncAsync(SyncRequest<SetCheckAnnotationRequest> request, CancellationToken cancellationToken = default)
     {
-        // Starts as a failure so a request with neither delete flag nor data is not published.
+        // Starts as a failure so a request with neither delete flag nor data is answered as one.
         SyncResult result = SyncResult.Fail(request.TableName, request.Id, request.BusinessId);
-        // Deletes need the stored record's key; IsDeleted with BusinessId 0 falls through and
+        // Deletes need the stored record's key; IsDeleted with BusinessId 0 is ignored and
         // reports failure.
         if (request.IsDeleted && request.BusinessId > 0)
         {
@@ -115,7 +115,7 @@ public class CheckAnnotationService : BaseService, ICheckAnnotationService
             // producing a failure result.
             result = await DeleteAsync(new KeyCheckAnnotationRequest { Id = request.BusinessId }, cancellationToken) ? SyncResult.Success(request.TableName, request.Id, request.BusinessId) : SyncResult.Fail(request.TableName, request.Id, request.BusinessId);
         }
-        else if (request.Data.HasVal())
+        else if (!request.IsDeleted && request.Data.HasVal())
         {
             // A known BusinessId overrides the payload Id so the existing linked row is the
             // target.
@@ -137,13 +137,12 @@ public class CheckAnnotationService : BaseService, ICheckAnnotationService
                 result = success ? SyncResult.Success(request.TableName, request.Id, request.BusinessId) : SyncResult.Fail(request.TableName, request.Id, request.BusinessId);
             }
         }
-        // Only successes with a non-blank ResultEventId are published and return true.
-        if (result != null && result.SyncStatus == Enums.SyncStatus.Success && !string.IsNullOrWhiteSpace(request.ResultEventId))
+        // The result is published when ResultEventId is non-blank; only a success returns true.
+        if (result != null && !string.IsNullOrWhiteSpace(request.ResultEventId))
         {
             await MessageCenter.PublishSyncResultAsync(request.ResultEventId, result, cancellationToken);
-            return true;
         }
-        return false;
+        return result.SyncStatus == Enums.SyncStatus.Success;
     }
 
     /// <summary>

@@ -67,7 +67,7 @@ public class DesignChangeService : BaseService, IDesignChangeExtendService
     public virtual async Task<bool> SetStatusAsync(SetProjectReportInspectionStatusRequest request, CancellationToken cancellationToken = default)
     {
         if (request == null) throw Oops.Oh(ErrorCode.D4000);
-        bool flag = true;
+        bool flag = false;
 
         var model = await _repository.AsQueryable().FirstAsync(x => x.Id == request.Id, cancellationToken);
         if (model.HasVal())
@@ -98,7 +98,7 @@ public class DesignChangeService : BaseService, IDesignChangeExtendService
                 : SyncResult.Fail(request.TableName, request.Id, request.BusinessId);
         }
         // 非删除操作
-        else if (request.Data.HasVal())
+        else if (!request.IsDeleted && request.Data.HasVal())
         {
             if (request.BusinessId > 0)
             {
@@ -127,13 +127,12 @@ public class DesignChangeService : BaseService, IDesignChangeExtendService
         }
 
         // 发送同步结果消息
-        if (syncResultRequest != null && syncResultRequest.SyncStatus == SyncStatus.Success && !string.IsNullOrWhiteSpace(request.ResultEventId))
+        if (syncResultRequest != null && !string.IsNullOrWhiteSpace(request.ResultEventId))
         {
             await MessageCenter.PublishSyncResultAsync(request.ResultEventId, syncResultRequest, cancellationToken);
-            return true;
         }
 
-        return false;
+        return syncResultRequest.SyncStatus == SyncStatus.Success;
     }
 
     /// <summary>

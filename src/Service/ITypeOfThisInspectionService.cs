@@ -187,8 +187,7 @@ public partial class TypeOfThisInspectionService
     public virtual async Task<bool> SetStatusAsync(SetProjectReportInspectionStatusRequest request, CancellationToken cancellationToken = default)
     {
         if (request == null) throw Oops.Oh(ErrorCode.D4000);
-        // A missing record is reported as success (true), not as an error.
-        bool flag = true;
+        bool flag = false;
 
         var model = await _repository.AsQueryable().FirstAsync(x => x.Id == request.Id, cancellationToken);
         if (model.HasVal())
@@ -211,8 +210,8 @@ public partial class TypeOfThisInspectionService
     [DisplayName("同步本次检查类型")]
     public virtual async Task<bool> SyncAsync(SyncRequest<SetTypeOfThisInspectionRequest> request, CancellationToken cancellationToken = default)
     {
-        // The result starts as failure, so a request with neither a delete nor any data publishes
-        // nothing and returns false.
+        // The result starts as failure, so a request with neither a delete nor any data reports
+        // failure and returns false.
         var syncResultRequest = SyncResult.Fail(request.TableName, request.Id, request.BusinessId);
 
         // 删除操作
@@ -225,7 +224,7 @@ public partial class TypeOfThisInspectionService
                 : SyncResult.Fail(request.TableName, request.Id, request.BusinessId);
         }
         // 非删除操作
-        else if (request.Data.HasVal())
+        else if (!request.IsDeleted && request.Data.HasVal())
         {
             if (request.BusinessId > 0)
             {
@@ -260,13 +259,12 @@ public partial class TypeOfThisInspectionService
         }
 
         // 发送同步结果消息
-        if (syncResultRequest != null && syncResultRequest.SyncStatus == SyncStatus.Success && !string.IsNullOrWhiteSpace(request.ResultEventId))
+        if (syncResultRequest != null && !string.IsNullOrWhiteSpace(request.ResultEventId))
         {
             await MessageCenter.PublishSyncResultAsync(request.ResultEventId, syncResultRequest, cancellationToken);
-            return true;
         }
 
-        return false;
+        return syncResultRequest.SyncStatus == SyncStatus.Success;
     }
 }
 /// <summary>

@@ -132,14 +132,14 @@ public class InspectionIssuesCCRelationsService(IServiceProvider provider, ISqlS
         // Starts as a failed result so that a request with no delete and no data ends up returning
         // false.
         var syncResult = SyncResult.Fail(request.TableName, request.Id, request.BusinessId);
-        // A delete only runs when BusinessId is positive; a deleted flag with BusinessId 0 falls
-        // through to the Data branch, so the row can be upserted instead.
+        // A delete only runs when BusinessId is positive; a deleted flag with BusinessId 0 is
+        // ignored and reports failure.
         if (request.IsDeleted && request.BusinessId > 0)
         {
             syncResult = await DeleteAsync(new KeyInspectionIssuesCCRelationsRequest { Id = request.BusinessId }, cancellationToken)
                                 ? SyncResult.Success(request.TableName, request.Id, request.BusinessId) : SyncResult.Fail(request.TableName, request.Id, request.BusinessId);
         }
-        else if (request.Data.HasVal())
+        else if (!request.IsDeleted && request.Data.HasVal())
         {
             if (request.BusinessId > 0)
             {
@@ -172,14 +172,13 @@ public class InspectionIssuesCCRelationsService(IServiceProvider provider, ISqlS
 
             }
         }
-        // Only a successful sync whose request names a result event is published; a failed sync,
-        // or one without ResultEventId, returns false even when the row was changed.
-        if (syncResult is not null && syncResult.SyncStatus == SyncStatus.Success && !string.IsNullOrWhiteSpace(request.ResultEventId))
+        // The result, success or failure, is published when the request names a result event;
+        // only a success returns true.
+        if (syncResult is not null && !string.IsNullOrWhiteSpace(request.ResultEventId))
         {
             await CAP.MessageCenter.PublishSyncResultAsync(request.ResultEventId, syncResult, cancellationToken);
-            return true;
         }
-        return false;
+        return syncResult.SyncStatus == SyncStatus.Success;
     }
 
     /// <summary>

@@ -149,7 +149,7 @@ public class InspectionIssuesService : BaseService, IInspectionIssuesService
             : SyncResult.Fail(request.TableName, request.Id, request.BusinessId);
         }
         //更新或添加
-        else if (request.Data.HasVal())
+        else if (!request.IsDeleted && request.Data.HasVal())
         {
             if (request.BusinessId > 0)
             {
@@ -180,12 +180,11 @@ public class InspectionIssuesService : BaseService, IInspectionIssuesService
             }
         }
         //发布消息队列
-        if (result != null && result.SyncStatus == Enums.SyncStatus.Success && !string.IsNullOrWhiteSpace(request.ResultEventId))
+        if (result != null && !string.IsNullOrWhiteSpace(request.ResultEventId))
         {
             await MessageCenter.PublishSyncResultAsync(request.ResultEventId, result, cancellationToken);
-            return true;
         }
-        return false;
+        return result.SyncStatus == Enums.SyncStatus.Success;
     }
 
     /// <summary>

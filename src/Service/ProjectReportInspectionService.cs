@@ -76,7 +76,8 @@ public class ProjectReportInspectionService : BaseService, IProjectReportInspect
     [DisplayName("获取工程报检列表"), ApiDescriptionSettings(Name = "list"), HttpPost]
     public async virtual Task<IEnumerable<ProjectReportInspectionItemResponse>> GetListAsync(ListProjectReportInspectionRequest request, CancellationToken cancellationToken = default)
     {
-        return await _repository.AsQueryable()
+        var _project = _userManager.ProjectId;
+        return await _repository.AsQueryable().Where(t => t.ProjectId == _project)
             .OrderByDescending(x => x.ModifyTime)
             .Select<ProjectReportInspectionItemResponse>()
             .ToListAsync(cancellationToken);
@@ -313,6 +314,10 @@ public class ProjectReportInspectionService : BaseService, IProjectReportInspect
         ProjectReportInspection inspectionRecord = await _repository.AsQueryable()
             .Where(t => t.Id == request.Id)
             .FirstAsync(cancellationToken);
+        if (!inspectionRecord.HasVal())
+        {
+            throw Oops.Oh(ErrorCode.D9999);
+        }
 
         inspectionRecord.ChecklistAttachment = request.ChecklistAttachment;
         inspectionRecord.QuantityAttachment = request.QuantityAttachment;
@@ -436,10 +441,10 @@ public class ProjectReportInspectionService : BaseService, IProjectReportInspect
             _entity.Address = request.Address;
             _entity.ConstructionContent = request.ConstructionContent;
             _entity.DrawingNumber = request.DrawingNumber;
-            _entity.RectificationDescribe = request.ApplicationNumber;
+            _entity.ApplicationNumber = request.ApplicationNumber;
 
             return await _repository.AsUpdateable(_entity)
-                .UpdateColumns(t => new { t.Status, t.ConstructionEndDate, t.OldHopeCheckTime, t.HopeCheckTime, t.Location, t.ConstructionStartDate, t.Address, t.FieldEngineer, t.FieldEngineerId, t.ConstructionContent, t.DrawingNumber, t.RectificationDescribe })
+                .UpdateColumns(t => new { t.Status, t.ConstructionEndDate, t.OldHopeCheckTime, t.HopeCheckTime, t.Location, t.ConstructionStartDate, t.Address, t.FieldEngineer, t.FieldEngineerId, t.ConstructionContent, t.DrawingNumber, t.ApplicationNumber })
                 .IgnoreColumns(ignoreAllNullColumns: true, isOffIdempotent: false, useLine: false)
                 .ExecuteCommandAsync(cancellationToken) > 0;
         }
@@ -499,6 +504,10 @@ public class ProjectReportInspectionService : BaseService, IProjectReportInspect
         else
         {
             _id = (await AddAsync(request, cancellationToken)).Item2;
+            if (_id <= 0L)
+            {
+                return false;
+            }
         }
 
         return await _provider.GetService<IRectificationRecordService>()!
@@ -528,7 +537,7 @@ public class ProjectReportInspectionService : BaseService, IProjectReportInspect
         {
             throw Oops.Oh(ErrorCode.D9999);
         }
-        bool result = true;
+        bool result = false;
 
         var model = await _repository.AsQueryable().FirstAsync(x => x.Id == request.Id, cancellationToken);
 
@@ -723,7 +732,7 @@ public class ProjectReportInspectionService : BaseService, IProjectReportInspect
                 ? SyncResult.Success(request.TableName, request.Id, request.BusinessId)
                 : SyncResult.Fail(request.TableName, request.Id, request.BusinessId);
         }
-        else if (request.Data.HasVal())
+        else if (!request.IsDeleted && request.Data.HasVal())
         {
             if (request.BusinessId > 0L) { request.Data!.Id = request.BusinessId; }
             bool _ = request.Data!.Id > 0L;
@@ -753,13 +762,12 @@ public class ProjectReportInspectionService : BaseService, IProjectReportInspect
             }
         }
 
-        if (result.HasVal() && result!.SyncStatus == SyncStatus.Success && !string.IsNullOrWhiteSpace(request.ResultEventId))
+        if (result.HasVal() && !string.IsNullOrWhiteSpace(request.ResultEventId))
         {
             await MessageCenter.PublishSyncResultAsync(request.ResultEventId, result, cancellationToken);
-            return true;
         }
 
-        return false;
+        return result.SyncStatus == SyncStatus.Success;
     }
 
     #endregion

@@ -186,7 +186,7 @@ public class RectificationRecordService : BaseService, IRectificationRecordServi
                 Id = request.BusinessId
             }, cancellationToken) ? RenneVik.SyncResult.Success(request.TableName, request.Id, request.BusinessId) : RenneVik.SyncResult.Fail(request.TableName, request.Id, request.BusinessId);
         }
-        else if (request.Data.HasVal())
+        else if (!request.IsDeleted && request.Data.HasVal())
         {
             // A positive BusinessId overrides any Id carried in Data. This lets a resent sync
             // target the record it created earlier.
@@ -211,15 +211,14 @@ public class RectificationRecordService : BaseService, IRectificationRecordServi
             }
         }
         {
-            // This block runs for every branch. It reports only successes, and only when a
-            // ResultEventId is given. A failed sync returns false and publishes nothing. It also
-            // returns false when there is no Data and the request is not a delete.
-            if (result != null && result.SyncStatus == SyncStatus.Success && !string.IsNullOrWhiteSpace(request.ResultEventId))
+            // This block runs for every branch. It reports the result, success or failure, when a
+            // ResultEventId is given, and returns true only for a success. It also reports failure
+            // when there is no Data or the request is a delete without BusinessId.
+            if (result != null && !string.IsNullOrWhiteSpace(request.ResultEventId))
             {
                 await MessageCenter.PublishSyncResultAsync(request.ResultEventId, result, cancellationToken);
-                return true;
             }
-            return false;
+            return result.SyncStatus == SyncStatus.Success;
         }
     }
 

@@ -228,7 +228,7 @@ public class InspectionIssuesTests(SucoApp app)
     }
 
     [Fact]
-    public async Task Sync_InsertsUpdatesDeletes_AndAnswersOnlySuccessesOnTheResultTopic()
+    public async Task Sync_InsertsUpdatesDeletes_AndAnswersOnTheResultTopic()
     {
         var topic = "test.sync." + Guid.NewGuid().ToString("N");
         var title = Guid.NewGuid().ToString("N");
@@ -248,8 +248,9 @@ public class InspectionIssuesTests(SucoApp app)
         await SucoApp.Eventually(async () => (await app.Rows<InspectionIssues>(i => i.Id == inserted.Id)).Count == 0, "delete");
         Assert.Equal(2, (await app.Published(topic)).Count);
 
-        await Sync(new() { TableName = "src", Id = 42, ResultEventId = topic });
-        await Task.Delay(1000);
-        Assert.Equal(2, (await app.Published(topic)).Count);
+        await Sync(new() { TableName = "src", Id = 42, IsDeleted = true, Data = new() { Title = title }, ResultEventId = topic });
+        await SucoApp.Eventually(async () => (await app.Published(topic)).Count == 3, "failure result");
+        Assert.Equal(0, (await app.Published(topic)).Single(r => r.GetProperty("Id").GetInt64() == 42).GetProperty("SyncStatus").GetInt32());
+        Assert.Empty(await app.Rows<InspectionIssues>(i => i.Title == title));
     }
 }

@@ -42,10 +42,11 @@ public class ProjectReportInspectionTests(SucoApp app)
         Assert.Equal((2, 0), (await app.Rows<RectificationRecord>(r => r.IIId == stored.Id)).Select(r => (r.SourceType, r.State)).Single());
 
         await app.As(7, project).Ok("ProjectReportInspection/SetStatus", new { id = stored.Id, status = -1 });
-        var again = Report(project, stored.ApplicationNumber, stored.Id, DateTime.Today.AddDays(9));
+        var again = Report(project, stored.ApplicationNumber + "-2", stored.Id, DateTime.Today.AddDays(9));
         Assert.True((await app.As(7, project).Ok("ProjectReportInspection/add", again)).GetBoolean());
         var resubmitted = (await app.Rows<ProjectReportInspection>(p => p.Id == stored.Id)).Single();
         Assert.Equal((0, stored.HopeCheckTime, DateTime.Today.AddDays(9)), (resubmitted.Status, resubmitted.OldHopeCheckTime, resubmitted.HopeCheckTime));
+        Assert.Equal((stored.ApplicationNumber + "-2", stored.RectificationDescribe), (resubmitted.ApplicationNumber, resubmitted.RectificationDescribe));
     }
 
     [Fact]
@@ -129,7 +130,8 @@ public class ProjectReportInspectionTests(SucoApp app)
         var page = await app.As(7, project).Ok("ProjectReportInspection/page", new { status = 2, pageNum = 1, pageSize = 10 });
         Assert.Equal(audited.Id, page.GetProperty("items").EnumerateArray().Select(i => i.GetProperty("id").GetInt64()).Order().First());
         Assert.Equal(0, (await app.As(7, Api.NewProject()).Ok("ProjectReportInspection/page", new { })).GetProperty("totalCount").GetInt64());
-        Assert.Contains((await app.As(7).Ok("ProjectReportInspection/list", new { })).EnumerateArray(), i => i.GetProperty("id").GetInt64() == pending.Id);
+        Assert.Contains((await app.As(7, project).Ok("ProjectReportInspection/list", new { })).EnumerateArray(), i => i.GetProperty("id").GetInt64() == pending.Id);
+        Assert.Empty((await app.As(7, Api.NewProject()).Ok("ProjectReportInspection/list", new { })).EnumerateArray());
 
         var detail = await app.As(7).Ok($"ProjectReportInspection/Get?id={pending.Id}", method: HttpMethod.Get);
         Assert.Equal("structure", detail.GetProperty("typeOfThisInspections")[0].GetProperty("checkTypeName").GetString());

@@ -112,6 +112,7 @@ public class RecordsAndCheckTypesTests(SucoApp app)
         await SucoApp.Eventually(async () => (await app.Rows<TypeOfThisInspection>(t => t.Id == id && t.Status == 2)).Count == 1, "CAP SetStatus");
         await app.Publish("RenneVik.SuCo.TypeOfThisInspection:Sync", new SyncRequest<SetTypeOfThisInspectionRequest> { BusinessId = id, Data = new() { ProjectReportInspectionId = inspection, CheckTypeName = "synced" } });
         await SucoApp.Eventually(async () => (await app.Rows<TypeOfThisInspection>(t => t.Id == id && t.CheckTypeName == "synced")).Count == 1, "CAP Sync");
+        Assert.Equal(0, (await app.SyncResult("RenneVik.SuCo.TypeOfThisInspection:Sync", new SyncRequest<SetTypeOfThisInspectionRequest>())).GetProperty("SyncStatus").GetInt32());
         await app.Publish("RenneVik.SuCo.TypeOfThisInspection:Delete", new KeyTypeOfThisInspectionRequest { Id = id });
         await SucoApp.Eventually(async () => (await app.Rows<TypeOfThisInspection>(t => t.Id == id)).Count == 0, "CAP Delete");
     }

@@ -44,6 +44,9 @@ public class RelationsAndAnnotationsTests(SucoApp app)
         await SucoApp.Eventually(async () => (await app.Rows<InspectionIssuesCCRelations>(c => c.IIId == issue && c.UserId == 6)).Count == 1, "CAP Set");
         await app.Publish("RenneVik.SuCo.InspectionIssuesCCRelations:Sync", new SyncRequest<SetInspectionIssuesCCRelationsRequest> { BusinessId = rows[1].Id, Data = new() { IIId = issue, UserId = 8 } });
         await SucoApp.Eventually(async () => (await app.Rows<InspectionIssuesCCRelations>(c => c.Id == rows[1].Id && c.UserId == 8)).Count == 1, "CAP Sync");
+        var answer = await app.SyncResult("RenneVik.SuCo.InspectionIssuesCCRelations:Sync", new SyncRequest<SetInspectionIssuesCCRelationsRequest> { IsDeleted = true, Data = new() { IIId = issue, UserId = 9 } });
+        Assert.Equal(0, answer.GetProperty("SyncStatus").GetInt32());
+        Assert.Empty(await app.Rows<InspectionIssuesCCRelations>(c => c.IIId == issue && c.UserId == 9));
         await app.Publish("RenneVik.SuCo.InspectionIssuesCCRelations:Delete", new KeyInspectionIssuesCCRelationsRequest { Id = rows[1].Id });
         await SucoApp.Eventually(async () => (await app.Rows<InspectionIssuesCCRelations>(c => c.Id == rows[1].Id)).Count == 0, "CAP Delete");
     }
@@ -80,6 +83,9 @@ public class RelationsAndAnnotationsTests(SucoApp app)
         var id = (await app.Rows<ChangeImpactMapping>(m => m.DCId == dc)).Single().Id;
         await app.Publish("RenneVik.SuCo.ChangeImpactMapping:Sync", new SyncRequest<SetChangeImpactMappingRequest> { BusinessId = id, Data = new() { DCId = dc, ImpactTypeName = "time" } });
         await SucoApp.Eventually(async () => (await app.Rows<ChangeImpactMapping>(m => m.Id == id && m.ImpactTypeName == "time")).Count == 1, "CAP Sync");
+        var answer = await app.SyncResult("RenneVik.SuCo.ChangeImpactMapping:Sync", new SyncRequest<SetChangeImpactMappingRequest> { IsDeleted = true, Data = new() { DCId = dc, ImpactTypeName = "deleted" } });
+        Assert.Equal(0, answer.GetProperty("SyncStatus").GetInt32());
+        Assert.Empty(await app.Rows<ChangeImpactMapping>(m => m.DCId == dc && m.ImpactTypeName == "deleted"));
         await app.Publish("RenneVik.SuCo.ChangeImpactMapping:Delete", new KeyChangeImpactMappingRequest { Id = id });
         await SucoApp.Eventually(async () => (await app.Rows<ChangeImpactMapping>(m => m.Id == id)).Count == 0, "CAP Delete");
     }

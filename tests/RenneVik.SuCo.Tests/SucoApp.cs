@@ -64,6 +64,15 @@ public class SucoApp : WebApplicationFactory<Program>
         return result;
     }
 
+    /// <summary>Publishes a sync request and returns the one result answered on its ResultEventId.</summary>
+    public async Task<JsonElement> SyncResult<T>(string topic, RenneVik.Request.SyncRequest<T> request)
+    {
+        request.ResultEventId = "test.sync." + Guid.NewGuid().ToString("N");
+        await Publish(topic, request);
+        await Eventually(async () => (await Published(request.ResultEventId)).Count == 1, "sync result");
+        return (await Published(request.ResultEventId)).Single();
+    }
+
     /// <summary>Waits until the condition holds (CAP handlers run in the background).</summary>
     public static async Task Eventually(Func<Task<bool>> condition, string what)
     {
