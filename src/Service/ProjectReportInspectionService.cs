@@ -636,7 +636,7 @@ public class ProjectReportInspectionService : BaseService, IProjectReportInspect
 
         var _rrecordService = _provider.GetService<IRectificationRecordService>()!;
 
-        _model = request.Adapt<ProjectReportInspection>();
+        _model = request.Adapt(_model);
 
         _model.Status = (int)InspectionIssuesState.Audited;
 

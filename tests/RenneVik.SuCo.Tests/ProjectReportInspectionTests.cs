@@ -104,7 +104,7 @@ public class ProjectReportInspectionTests(SucoApp app)
         Assert.Equal((2, 2L, "rectifier"), (stored.Status, stored.RectificationId, stored.RectificationName));
         Assert.Equal((3L, 2), (await app.Rows<InspectionIssuesCCRelations>(c => c.IIId == inspection.Id)).Select(c => (c.UserId, c.SourceType)).Single());
         Assert.False((await app.Rows<TypeOfThisInspection>(t => t.ProjectReportInspectionId == inspection.Id)).Single().IsReviewed);
-        Assert.Contains(await app.Rows<RectificationRecord>(r => r.IIId == inspection.Id), r => r.State == 20);
+        Assert.Contains(await app.Rows<RectificationRecord>(r => r.IIId == inspection.Id), r => r.State == 20 && r.PositionName == "engineer");
     }
 
     [Fact]
